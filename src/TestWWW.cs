@@ -15,7 +15,7 @@ public class TestWWW : MonoBehaviour {
     public Button close;
     string filePath;
     GameObject ui;
-    string fileUrl = "http://203.0.113.10/lv1/path/";
+    public string fileUrl = "http://203.0.113.10/lv1/path/";
     // Use this for initialization
     void Start () {
         ui = GameObject.Find("LogoUI");
@@ -33,6 +33,7 @@ public class TestWWW : MonoBehaviour {
         if (hasNet)
         {
             StartCoroutine(LoadTxt());
+            StartCoroutine(NetTimeOut());
         }
         else
         {
@@ -54,7 +55,7 @@ public class TestWWW : MonoBehaviour {
 
 
     /// <summary>
-    /// Closes the ad if no link was chosen within 6 seconds; it is never started in the code shown.
+    /// Closes the ad if no link was chosen within 6 seconds of Start.
     /// </summary>
     IEnumerator NetTimeOut()
     {
@@ -138,12 +139,12 @@ public class TestWWW : MonoBehaviour {
             string n = src.Substring(0, src.IndexOf("."));
             print("--------local have ---" + n);
 
-            Sprite s = Resources.Load(n, typeof(Sprite)) as Sprite;
+            Sprite sp = Resources.Load(n, typeof(Sprite)) as Sprite;
             print("--------check  ---" + filePath);
-            if (s != null)
+            if (sp != null)
             {
                 print("--------local have ---" + n);
-                img.GetComponent<Image>().sprite = s;
+                img.GetComponent<Image>().sprite = sp;
                 ui.SendMessage("showSlefAd");
             }
             else

@@ -28,6 +28,7 @@ public class UICtrl : MonoBehaviour {
         goBtn.onClick.AddListener(clickGo);
         topBtn.onClick.AddListener(showGameCenter);
         rateBtn.onClick.AddListener(goRate);
+        homeBtn.onClick.AddListener(goHome);
     }
 
     void showGameCenter()
@@ -113,6 +114,7 @@ public class UICtrl : MonoBehaviour {
         scorePanle.SetActive(false);
         overPanle.SetActive(true);
         StartCoroutine(goDelNum());
+        StartCoroutine(startBtnEff());
         int best = PlayerPrefs.GetInt("bestScore");
         showOverNum(best, pos_2);
     }
