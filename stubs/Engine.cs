@@ -154,8 +154,11 @@ public static class Engine
 		foreach (var o in doomed)
 		{
 			o.destroyed = true;
-			scene.Remove(o as GameObject);
-			(o as GameObject)?.transform.SetParent(null);
+			if (o is GameObject g)
+			{
+				scene.Remove(g);
+				g.transform.SetParent(null);
+			}
 		}
 		doomed.Clear();
 	}
