@@ -192,10 +192,10 @@ public class TestWWW : MonoBehaviour {
     {
         www = new WWW(u);
         yield return www;
-        // On a failed image load the ad is neither shown nor closed.
         if (www.error != null)
         {
             print("error");
+            closeAd();
         }
         else
         {

@@ -90,12 +90,14 @@ public class LogoTests : IDisposable
 	[InlineData("failed list")]
 	[InlineData("no enabled row")]
 	[InlineData("no answer in 6 s")]
+	[InlineData("failed image")]
 	public void ClosesWhenThereIsNoAd(string why)
 	{
 		Global.showMyAd = why == "closed before";
 		if (why == "no network") Application.internetReachability = NetworkReachability.NotReachable;
 		if (why == "failed list") files.Remove(List);
 		if (why == "no enabled row") ServeRows(row => row.EndsWith("\t0"));
+		if (why == "failed image") { ServeRows(row => row.Contains("ad_09")); files.Remove("ad_09.png"); }
 		hang = why == "no answer in 6 s";
 		logo.adPanel.SetActive(true);
 		Until(() => !logo.adPanel.activeSelf);
