@@ -1,3 +1,0 @@
-using UnityEngine;
-using DG.Tweening;
-using UnityEngine.UI;
