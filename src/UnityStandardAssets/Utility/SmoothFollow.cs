@@ -1,4 +1,4 @@
-using System;
+using UnityEngine;
 
 namespace UnityStandardAssets.Utility
 {
@@ -6,17 +6,17 @@ namespace UnityStandardAssets.Utility
     /// Keeps the camera a fixed distance behind and a fixed height above the target, easing yaw and
     /// height toward the target's.
     /// </summary>
-    public class SmoothFollow : UnityEngine.MonoBehaviour
+    public class SmoothFollow : MonoBehaviour
     {
-        [UnityEngine.SerializeField]
-        private UnityEngine.Transform target;
-        [UnityEngine.SerializeField]
+        [SerializeField]
+        private Transform target;
+        [SerializeField]
         private float distance = 10.0f;
-        [UnityEngine.SerializeField]
+        [SerializeField]
         private float height = 5.0f;
-        [UnityEngine.SerializeField]
+        [SerializeField]
         private float rotationDamping;
-        [UnityEngine.SerializeField]
+        [SerializeField]
         private float heightDamping;
 
         private void Start()
@@ -43,23 +43,23 @@ namespace UnityStandardAssets.Utility
             var currentHeight = transform.position.y;
 
             // Damp the rotation around the y-axis
-            currentRotationAngle = UnityEngine.Mathf.LerpAngle(currentRotationAngle, wantedRotationAngle, rotationDamping*UnityEngine.Time.deltaTime);
+            currentRotationAngle = Mathf.LerpAngle(currentRotationAngle, wantedRotationAngle, rotationDamping*Time.deltaTime);
 
             // Damp the height
-            currentHeight = UnityEngine.Mathf.Lerp(currentHeight, wantedHeight, heightDamping*UnityEngine.Time.deltaTime);
+            currentHeight = Mathf.Lerp(currentHeight, wantedHeight, heightDamping*Time.deltaTime);
 
             // Convert the angle into a rotation
-            var currentRotation = UnityEngine.Quaternion.Euler (0, currentRotationAngle, 0);
+            var currentRotation = Quaternion.Euler (0, currentRotationAngle, 0);
 
             // Set the position of the camera on the x-z plane to:
             // distance meters behind the target
             transform.position = target.position;
             // Only yaw is used, so the offset stays level: distance 10 at yaw 90 puts the camera
             // 10 units along world -x from the target.
-            transform.position -= currentRotation*new UnityEngine.Vector3(0, 0, distance);
+            transform.position -= currentRotation*new Vector3(0, 0, distance);
 
             // Set the height of the camera
-            transform.position = new UnityEngine.Vector3(transform.position.x, currentHeight, transform.position.z);
+            transform.position = new Vector3(transform.position.x, currentHeight, transform.position.z);
 
             // Always look at the target
             transform.LookAt(target); 
